@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
-using Editor.Resource;
 using ZENLARIX.LandXml;
 
 #endregion
@@ -877,6 +876,7 @@ namespace Editor
             if (double.IsNaN(Model.Instance.ChainageStart))
             {
                 _mainCtrl.ChainageFirst();
+                _mainCtrl.DrawXYCtrl.UpdateControls();
             }
             else
             {

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Collections.Generic;
 using System.Collections;
+using SWDC = ZENLARIX;
 
 namespace Editor
 {
