@@ -122,6 +122,16 @@ namespace ConnectionEditor.Tests
 			return Find<ToolStripItem>(name);
 		}
 
+		/// <summary>
+		/// Clicks a tool bar button: its tool strip raises ItemClicked, as on a mouse click.
+		/// </summary>
+		public void Click(string name)
+		{
+			ToolStripItem item = Action(name);
+			typeof(ToolStrip).GetMethod("OnItemClicked", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(item.Owner, new object[] { new ToolStripItemClickedEventArgs(item) });
+		}
+
 		public double[] ShownChainages()
 		{
 			return Enumerable.Range(1, 3).Select(i => View(i).CrChainage == null ? double.NaN : View(i).CrChainage.Chainage).ToArray();
