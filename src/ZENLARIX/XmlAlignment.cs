@@ -48,18 +48,14 @@ namespace ZENLARIX.LandXml
 
 	public class XmlAlignment
 	{
-		private string m_Name;
 		private XmlCrossSects m_CrossSects;
 
 		public XmlAlignment(XElement element)
 		{
-			m_Name = (string)element.Attribute("name");
 			XElement crossSects = XmlAlignments.Children(element, "CrossSects").FirstOrDefault();
 			if (crossSects != null)
 				m_CrossSects = new XmlCrossSects(crossSects);
 		}
-
-		public string Name { get { return m_Name; } }
 
 		/// <summary>
 		/// Null when the alignment has no &lt;CrossSects&gt;.
