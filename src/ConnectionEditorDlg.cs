@@ -126,6 +126,7 @@ namespace Editor
                 // closes.
                 _mainCtrl.Stop();
             }
+            base.OnClosing(e);
         }
 
         #region Localization
@@ -1007,6 +1008,10 @@ namespace Editor
                     _layerDialog = new LayersToolBox();
                     _layerDialog.HeightMax = 300;
                     _layerDialog.EventHandler += new LayersToolBox.LayersToolBoxEventHandler(layerDialog_OnEvent);
+                    // The new dialog takes over the layers of the closed one, and the model reads
+                    // visibility through it.
+                    _layerDialog.Items = Model.Instance.LayersCtrl.Items;
+                    Model.Instance.LayersCtrl = _layerDialog;
                 }
                 // Opens just below the Layers button, in screen coordinates.
                 _layerDialog.Location = this.PointToScreen(new Point(tsLayers.Bounds.Left, tsLayers.Bounds.Bottom));

@@ -200,7 +200,7 @@ namespace Editor
 				// calculate dragrect end point on screen
 				Point endpt = ctrl.PointToScreen(new Point(e.X, e.Y));
 				//check is really drag
-				if (Math.Abs(endpt.X - m_DragRect.X) > m_DragThreshold && 
+				if (Math.Abs(endpt.X - m_DragRect.X) > m_DragThreshold || 
 					Math.Abs(endpt.Y - m_DragRect.Y) > m_DragThreshold)
 					m_MouseProcesed = true;
 
@@ -421,6 +421,7 @@ namespace Editor
 			catch(Exception )
 			{
 			}
+			p1.Dispose();
 
 		}
 

@@ -354,7 +354,8 @@ namespace Editor
 
 					StringFormat stringFormat = new StringFormat();
 					stringFormat.Alignment = StringAlignment.Near;
-					// Creates a font and a string format for each layer on every paint.
+					// Creates a font and a string format for each layer on every paint, and frees
+					// them after the layer.
 					Font font = new Font("Arial", 8);
 					foreach( CrVertex xmlVertex in xmlLayer.CrVertexCollection )
 					{
@@ -367,6 +368,8 @@ namespace Editor
 						if( this.m_ShowVertexName )
 							g.DrawString( xmlVertex.Name, font, Brushes.Black, x+5, y+5, stringFormat);
 					}
+					font.Dispose();
+					stringFormat.Dispose();
 				}
 			}
 
@@ -409,6 +412,9 @@ namespace Editor
 			// The flag is set in the base class; when it is true, this mouse-up has already been
 			// used there and no selection is made.
 			if( m_MouseProcesed )
+				return;
+			// As in OnPaint, nothing can be picked until the layers toolbox is assigned.
+			if ( Model.Instance.LayersCtrl == null )
 				return;
 
 			// find the selected vertex

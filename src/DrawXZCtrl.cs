@@ -187,6 +187,8 @@ namespace Editor
 							g.DrawString(vertex.Name, drawFont, Brushes.Black, x + 5, y + 5, format);
 						}
 					}
+					drawFont.Dispose();
+					format.Dispose();
 
 					// The selected vertex is drawn once for each checked layer that exists in this
 					// chainage.

@@ -432,6 +432,7 @@ namespace Editor
 					{
 						// Button 0
 						btn.ImageIndex = (btn.ImageIndex!=(int)ImageIndex.Hide)? (int)ImageIndex.Hide : (int)ImageIndex.Visible;
+						UpdateCollection();
 						if(LayersToolBoxEvent!=null)
 							LayersToolBoxEvent(this,new LayersToolBoxEventArgs(LayersToolBoxEventArgs.Button.Visible));
 						break;
@@ -440,6 +441,7 @@ namespace Editor
 					{
 						// Button 1
 						btn.ImageIndex = (btn.ImageIndex==(int)ImageIndex.Disable)? (int)ImageIndex.Enable : (int)ImageIndex.Disable;
+						UpdateCollection();
 						if(LayersToolBoxEvent!=null)
 							LayersToolBoxEvent(this,new LayersToolBoxEventArgs(LayersToolBoxEventArgs.Button.Enable));
 						break;

@@ -184,9 +184,8 @@ namespace Editor
 			if(m_XmlAlignment == null)
 				return;
 			// Count - 2 leaves one section after the first panel; with fewer than two sections
-			// this gives a negative index, which UpdateControls treats as no first section only
-			// when it is at or above Count, so callers should not rely on it for tiny alignments.
-			m_ChainageIdx = m_XmlAlignment.CrossSects.ChainageCollection.Count - 2;
+			// the index stays at 0.
+			m_ChainageIdx = Math.Max(0, m_XmlAlignment.CrossSects.ChainageCollection.Count - 2);
 			UpdateControls();			
 		}
 
@@ -214,13 +213,13 @@ namespace Editor
 			List<SWDC.LandXml.CrChainage> chainages
 				= m_XmlAlignment.CrossSects.ChainageCollection;
 			// The last section is never chosen, since a window starting there would have no second
-			// panel; a station beyond every earlier section returns false and leaves the index as
+			// panel; a station at or beyond the last section returns false and leaves the index as
 			// it was.
 			for(int i = 0; i < chainages.Count - 1; i ++)
 			{
-				// Picks the first section at or beyond the station, not the one before it, so a
-				// station between two sections lands on the later one.
-				if(chainages[i].Chainage >= sta)
+				// Picks the start of the interval that holds the station, so a station between two
+				// sections lands on the earlier one; a station before the first lands on the first.
+				if(chainages[i + 1].Chainage > sta)
 				{
 					// Only sets the index; the panels are not refreshed here, so callers must call
 					// UpdateControls afterwards.
@@ -239,8 +238,9 @@ namespace Editor
 		{
 			if(m_XmlAlignment == null)
 				return;
-			// Each call makes a new timer without stopping or unhooking any earlier one, so
-			// calling Play twice leaves two timers ticking and Stop halts only the latest.
+			// An earlier timer is disposed, so only the latest one ticks and Stop halts it.
+			if(m_Timer != null)
+				m_Timer.Dispose();
 			m_Timer = new System.Windows.Forms.Timer();
 			m_Timer.Interval = presentationTime;
 			m_Timer.Tick += new EventHandler(OnTimedEvent);
@@ -632,6 +632,7 @@ namespace Editor
 								n
 								));
 					}
+					rngChainages.Dispose();
 					break;
 			}
 			// Refreshes even after a cancelled dialog, which also clears every selection.

@@ -124,10 +124,10 @@ namespace Editor
 			double width = System.Math.Abs( AxisX.Max - AxisX.Min );
 			double height = System.Math.Abs( AxisY.Max - AxisY.Min );
 
-			// Stretches the shorter world axis so one world unit has the same size in pixels on X
-			// and Y; for width 300, height 100 and a pixel ratio of 2, Y grows by 25 on each side
-			// to reach 150.
-			if( width > height )
+			// Stretches the world axis that is short for the panel's shape so one world unit has
+			// the same size in pixels on X and Y; for width 300, height 100 and a pixel ratio of 2,
+			// Y grows by 25 on each side to reach 150.
+			if( width > height * RatioPix )
 			{
 				double temp = width / RatioPix;
 				AxisY.Min -= (temp-height) * 0.5;
@@ -158,7 +158,9 @@ namespace Editor
 			AxisY.Min = rect.Bottom;
 			AxisY.Max = rect.Top;
 
-			if( rect.Width > rect.Height )
+			// The world is compared with the panel's shape, so the shorter side is widened and
+			// nothing of the rectangle is cut off.
+			if( rect.Width > rect.Height * RatioPix )
 			{
 				// With a fixed Y axis, the world Y range is kept exactly as given and the aspect
 				// ratio is not preserved.

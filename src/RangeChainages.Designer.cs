@@ -113,13 +113,14 @@ namespace Editor
 
 		private void cmbLowCh_SelectionChangeCommitted(object sender, System.EventArgs e)
 		{
-			if( this.LowChainage > this.HighChainage )
+			// Text can still hold the previous choice during this event, so the items are read.
+			if( (double)cmbLowCh.SelectedItem > (double)cmbHighCh.SelectedItem )
 				cmbHighCh.SelectedIndex = cmbLowCh.SelectedIndex;
 		}
 
 		private void cmbHighCh_SelectionChangeCommitted(object sender, System.EventArgs e)
 		{
-			if( this.HighChainage < this.LowChainage )
+			if( (double)cmbHighCh.SelectedItem < (double)cmbLowCh.SelectedItem )
 				cmbLowCh.SelectedIndex = cmbHighCh.SelectedIndex;
 		}
 

@@ -37,7 +37,18 @@ namespace ConnectionEditor.Tests
 			using (OpenEditor editor = new OpenEditor(new ConnectionEditorDlg(alignment, 70)))
 			{
 				Assert.Same(alignment, editor.Alignment);
-				Assert.Equal(new[] { 80.0, 100.0, double.NaN }, editor.ShownChainages());
+				Assert.Equal(new[] { 60.0, 80.0, 100.0 }, editor.ShownChainages());
+			}
+		}
+
+		[Fact]
+		public void TheLastChainageOfASingleSectionIsThatSection()
+		{
+			string xml = LandXml.File(LandXml.Alignment(LandXml.Section(5, LandXml.Layer("P", "-1 1", "1 1"))));
+			using (OpenEditor editor = new OpenEditor(LandXml.Write(xml)))
+			{
+				editor.Find<ToolStripButton>("tsChLast").PerformClick();
+				Assert.Equal(new[] { 5.0, double.NaN, double.NaN }, editor.ShownChainages());
 			}
 		}
 	}

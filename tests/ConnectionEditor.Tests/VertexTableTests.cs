@@ -69,6 +69,17 @@ namespace ConnectionEditor.Tests
 		}
 
 		[Fact]
+		public void AClickOnThePlanViewBeforeTheLayersExistPicksNothing()
+		{
+			Model.Instance.Clear();
+			using (DrawXYCtrl plan = new DrawXYCtrl())
+			{
+				Raise(plan, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+				Assert.Null(plan.VertexSelected1);
+			}
+		}
+
+		[Fact]
 		public void ANewNameRenamesTheVertexOverTheChosenRange()
 		{
 			using (OpenEditor editor = new OpenEditor(LandXml.Write(Sections)))
