@@ -32,16 +32,15 @@ namespace ConnectionEditor.Tests
 			Assert.Equal(unitX, unitY, 3);
 			Assert.Equal(5, (panel.AxisY.Min + panel.AxisY.Max) / 2, 6);
 
-			// Wider than tall, but less so than the panel: X is widened and Y kept whole.
-			panel = new PanelDraw(new Rectangle(0, 0, 400, 100));
-			panel.ResizeWorld(new RectangleD(0, 300, 100, 0));
-			Assert.Equal(new[] { -50.0, 350.0, 0.0, 100.0 }, new[] { panel.AxisX.Min, panel.AxisX.Max, panel.AxisY.Min, panel.AxisY.Max });
-			panel = new PanelDraw(new Rectangle(0, 0, 200, 100));
-
 			panel.IsAxisYFixed = true;
 			panel.ResizeWorld(new RectangleD(0, 100, 10, 0));
 			Assert.Equal(0, panel.AxisY.Min);
 			Assert.Equal(10, panel.AxisY.Max);
+
+			// Wider than tall, but less so than the panel: X is widened and Y kept whole.
+			panel = new PanelDraw(new Rectangle(0, 0, 400, 100));
+			panel.ResizeWorld(new RectangleD(0, 300, 100, 0));
+			Assert.Equal(new[] { -50.0, 350.0, 0.0, 100.0 }, new[] { panel.AxisX.Min, panel.AxisX.Max, panel.AxisY.Min, panel.AxisY.Max });
 		}
 
 		[Fact]
