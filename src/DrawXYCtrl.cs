@@ -236,8 +236,6 @@ namespace Editor
 				return;
 
 			Graphics g = e.Graphics;
-			// altGeomCollection is filled nowhere in this method; the lines go through geomCol.
-			ArrayList altGeomCollection = new ArrayList( 16 );
 
 			XmlGeometryCollection geomCol = new XmlGeometryCollection();
 

@@ -50,8 +50,7 @@ namespace Editor
 				m_VertexSelected.CrVertex = null;
 			}
 
-			MainCtrl mainCtrl = sender as MainCtrl;
-			if (mainCtrl == null && SelectedVertexChanged != null)
+			if (!(sender is MainCtrl) && SelectedVertexChanged != null)
 			{
 				SelectedVertexChanged(this, m_VertexSelected);
 			}

@@ -132,16 +132,12 @@ namespace Editor
 				double temp = width / RatioPix;
 				AxisY.Min -= (temp-height) * 0.5;
 				AxisY.Max += (temp-height) * 0.5;
-
-				double hpix = System.Math.Abs(rect.Top - rect.Bottom);
 			}
 			else
 			{
 				double temp = height * RatioPix;
 				AxisX.Min -= (temp-width) * 0.5;
 				AxisX.Max += (temp-width) * 0.5;
-
-				double wpix = System.Math.Abs(rect.Right - rect.Left);
 			}
 		}
 

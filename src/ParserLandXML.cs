@@ -36,8 +36,7 @@ namespace Editor
 				XmlResolver = null;
 				while (this.Read()) 
 				{
-					XmlNodeType nType = NodeType;
-					if ( nType == XmlNodeType.Element ) 
+					if ( NodeType == XmlNodeType.Element ) 
 					{
 						// Only the first Alignments element is needed, but every one found is
 						// handled.
