@@ -286,8 +286,8 @@ namespace Editor
 						double x = (m_Panel.AxisX.Max + m_Panel.AxisX.Min) / 2.0;
 						double y = (m_Panel.AxisY.Max + m_Panel.AxisY.Min) / 2.0;
 
-						x -= (double)m_DragRect.Width * m_Panel.AxisX.Scale;
-						y += (double)m_DragRect.Height * m_Panel.AxisY.Scale;
+						x -= m_DragRect.Width * m_Panel.AxisX.Scale;
+						y += m_DragRect.Height * m_Panel.AxisY.Scale;
 
 						RectangleD rt = m_Panel.PanelWorld;
 						double dist = m_Panel.PanelWorld.Height;

@@ -157,8 +157,8 @@ namespace Editor
 					//draw lines
 					foreach (CrVertex vertex in crLayer.CrVertexCollection)
 					{
-						float x = (float)m_Panel.AxisX.World2Screen(vertex.Offset);
-						float y = (float)m_Panel.AxisY.World2Screen(vertex.Height);
+						float x = m_Panel.AxisX.World2Screen(vertex.Offset);
+						float y = m_Panel.AxisY.World2Screen(vertex.Height);
 						if (!float.IsNaN(u) && !float.IsNaN(v))
 						{
 							// Unless the layer joins its sides, no segment is drawn between
@@ -178,8 +178,8 @@ namespace Editor
 					//draw crosses
 					foreach (CrVertex vertex in crLayer.CrVertexCollection) 
 					{
-						float x = (float)m_Panel.AxisX.World2Screen(vertex.Offset);
-						float y = (float)m_Panel.AxisY.World2Screen(vertex.Height);
+						float x = m_Panel.AxisX.World2Screen(vertex.Offset);
+						float y = m_Panel.AxisY.World2Screen(vertex.Height);
 						MakeIcons.DrawCross(g, (int)x, (int)y, Pens.Black);
 						if (m_ShowVertexName)
 						{
@@ -193,8 +193,8 @@ namespace Editor
 					// chainage.
 					if (m_VertexSelected.CrVertex != null)
 					{
-						float x = (float)m_Panel.AxisX.World2Screen(m_VertexSelected.CrVertex.Offset);
-						float y = (float)m_Panel.AxisY.World2Screen(m_VertexSelected.CrVertex.Height);
+						float x = m_Panel.AxisX.World2Screen(m_VertexSelected.CrVertex.Offset);
+						float y = m_Panel.AxisY.World2Screen(m_VertexSelected.CrVertex.Height);
 
 						//select current vertex and draw explicit
 						g.DrawIcon(Resource.Selected, (int)x - 8, (int)y - 8);
@@ -226,8 +226,8 @@ namespace Editor
 				{
 					foreach (CrVertex cVertex in cLayer.CrVertexCollection)
 					{
-						float x = (float)m_Panel.AxisX.World2Screen(cVertex.Offset);
-						float y = (float)m_Panel.AxisY.World2Screen(cVertex.Height);
+						float x = m_Panel.AxisX.World2Screen(cVertex.Offset);
+						float y = m_Panel.AxisY.World2Screen(cVertex.Height);
 						//if hit
 						if (x + 5 >= e.X && x - 5 <= e.X &&
 							y + 5 >= e.Y && y - 5 <= e.Y)

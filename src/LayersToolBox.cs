@@ -419,7 +419,7 @@ namespace Editor
 		/// </summary>
 		private void ClickHandler(object sender, System.EventArgs e)
 		{
-			int tag = int.Parse(((Button)sender).Tag.ToString());
+			int tag = (int)((Button)sender).Tag;
 			IEnumerator bns = this.panelList.Controls.GetEnumerator();
 			int counter=0;
 			while(bns.MoveNext())

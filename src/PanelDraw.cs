@@ -114,7 +114,7 @@ namespace Editor
 			SetPanelPix(rect);
 
 			// Width over height of the panel in pixels; a height of 0 gives infinity or NaN.
-			m_RatioPix = (double) rect.Width / (double) rect.Height;
+			m_RatioPix = (double) rect.Width / rect.Height;
 			this.AxisX.MinPix = rect.Left;
 			this.AxisX.MaxPix = rect.Right;
 			this.AxisY.MinPix = rect.Top;
@@ -205,7 +205,7 @@ namespace Editor
 		private void SetPanelPix( Rectangle panelPix )
 		{
 			m_PanelPix = panelPix;
-			m_RatioPix = (double)panelPix.Width / (double)panelPix.Height;
+			m_RatioPix = (double)panelPix.Width / panelPix.Height;
 		}
 	}
 }

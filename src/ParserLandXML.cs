@@ -47,7 +47,7 @@ namespace Editor
 			}
 			catch (XmlException ex) 
 			{
-				Console.WriteLine(ex.Message.ToString());
+				Console.WriteLine(ex.Message);
 			}
 			finally 
 			{
@@ -70,7 +70,7 @@ namespace Editor
 					// Parse handles it, and XmlAlignment stays unset.
 					if(alignments.AlignmentCollection.Count==1)
 					{
-						m_XmlAlignment = (XmlAlignment)alignments.AlignmentCollection[0];
+						m_XmlAlignment = alignments.AlignmentCollection[0];
 					}
 					else
 						throw(new System.Xml.XmlException("Alignment not readed",null));
