@@ -54,7 +54,7 @@ namespace Editor
 				// StoreLastStatus then sizes a fresh array to the new count.
 				m_Collection=value;
 				panelList.Controls.Clear();
-				if(lastStatus!=null) lastStatus=null;
+				lastStatus=null;
 				lastPixelY=0;
 				soloOn = false;
 				// This shrinks the form, and AddItem grows it again row by row.

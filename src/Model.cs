@@ -103,8 +103,7 @@ namespace Editor
 		{
 			// Drops the shared instance, so the next Instance access creates a fresh Model with
 			// default values.
-			if( _instance != null )
-				_instance = null;
+			_instance = null;
 		}
 
 		#endregion

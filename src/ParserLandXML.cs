@@ -52,8 +52,7 @@ namespace Editor
 			finally 
 			{
 				// The reader is closed, so it cannot be parsed again.
-				if ( this != null)
-					Close (); // close file
+				Close (); // close file
 			}
 			// Returns true even when reading failed. A null XmlAlignment shows that no alignment
 			// was read.
