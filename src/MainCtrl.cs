@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Collections.Generic;
 using System.Collections;
-using SWDC = ZENLARIX;
 
 namespace Editor
 {
@@ -19,7 +18,7 @@ namespace Editor
 		private int m_ChainageIdx;
 
 		// アニメ制御
-		private SWDC.LandXml.XmlAlignment m_XmlAlignment;
+		private ZENLARIX.LandXml.XmlAlignment m_XmlAlignment;
 		private System.Windows.Forms.Timer m_Timer;
 
 		// ３枚面処理
@@ -95,7 +94,7 @@ namespace Editor
 		public MainCtrl()
 		{
         }
-		public SWDC.LandXml.XmlAlignment XmlAlignment
+		public ZENLARIX.LandXml.XmlAlignment XmlAlignment
 		{
 			set{ m_XmlAlignment = value; }
 		}
@@ -107,8 +106,8 @@ namespace Editor
 			if(chainageIdx >= m_XmlAlignment.CrossSects.ChainageCollection.Count)
 				return false;
 			Layer layer;
-			SWDC.LandXml.CrLayer clayer;
-			SWDC.LandXml.CrChainage cchainage
+			ZENLARIX.LandXml.CrLayer clayer;
+			ZENLARIX.LandXml.CrChainage cchainage
 				= m_XmlAlignment.CrossSects.ChainageCollection[chainageIdx];
 			bool hasData = false;
 			foreach (int idx in Model.Instance.LayersCtrl.CheckedIndices)
@@ -210,7 +209,7 @@ namespace Editor
 		{
 			if(m_XmlAlignment == null)
 				return false;
-			List<SWDC.LandXml.CrChainage> chainages
+			List<ZENLARIX.LandXml.CrChainage> chainages
 				= m_XmlAlignment.CrossSects.ChainageCollection;
 			// The last section is never chosen, since a window starting there would have no second
 			// panel; a station at or beyond the last section returns false and leaves the index as
@@ -306,11 +305,11 @@ namespace Editor
 				selectedVertex = m_VertexSelected;
 			if(m_VertexSelectedBack != null)
 				selectedVertex = m_VertexSelectedBack;
-			SWDC.LandXml.CrChainage chainageNext
+			ZENLARIX.LandXml.CrChainage chainageNext
 				= m_XmlAlignment.CrossSects.GetChainageNext(selectedVertex.CrChainage.Chainage);
 			if(chainageNext == null)
 				return;
-			SWDC.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
+			ZENLARIX.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
 			if(layerNext == null || layerNext.CrConnections == null)
 				return;
 			layerNext.CrConnections.Continue(selectedVertex.CrVertex);
@@ -327,11 +326,11 @@ namespace Editor
 				selectedVertex = m_VertexSelected;
 			if(m_VertexSelectedBack != null)
 				selectedVertex = m_VertexSelectedBack;
-			SWDC.LandXml.CrChainage chainageNext
+			ZENLARIX.LandXml.CrChainage chainageNext
 				= m_XmlAlignment.CrossSects.GetChainageNext(selectedVertex.CrChainage.Chainage);
 			if(chainageNext == null)
 				return;
-			SWDC.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
+			ZENLARIX.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
 			if(layerNext == null || layerNext.CrConnections == null)
 				return;
 			layerNext.CrConnections.Break(selectedVertex.CrVertex);
@@ -382,15 +381,15 @@ namespace Editor
 			switch(rule)
 			{
 				case ConnectionRules.ByName:
-					return typeof(SWDC.LandXml.NameVertexLinker);
+					return typeof(ZENLARIX.LandXml.NameVertexLinker);
 				case ConnectionRules.ByOffset:
-					return typeof(SWDC.LandXml.OffsetVertexLinker);
+					return typeof(ZENLARIX.LandXml.OffsetVertexLinker);
 				case ConnectionRules.ByEnds:
-					return typeof(SWDC.LandXml.EndVertexLinker);
+					return typeof(ZENLARIX.LandXml.EndVertexLinker);
 				case ConnectionRules.ByProximity:
-					return typeof(SWDC.LandXml.ProximityVertexLinker);
+					return typeof(ZENLARIX.LandXml.ProximityVertexLinker);
 				case ConnectionRules.ContinueUnconnected:
-					return typeof(SWDC.LandXml.ContinueUnconnectedLinker);
+					return typeof(ZENLARIX.LandXml.ContinueUnconnectedLinker);
 				default:
 					return null;
 			}
@@ -404,30 +403,30 @@ namespace Editor
 			// An unknown rule gives a null type, which matches no linker, so such a rule is never
 			// added or found.
 			Type type = GetRuleType(rule);
-			foreach(SWDC.LandXml.VertexLinker linker
+			foreach(ZENLARIX.LandXml.VertexLinker linker
 				in m_XmlAlignment.CrossSects.Helper.AutoConnectRules)
 			{
 				// Matches on the exact runtime type, so at most one linker of each rule is kept.
 				if(linker.GetType() == type)
 					return;	// 既に登録済みだから何もしない
 			}
-			SWDC.LandXml.VertexLinker newLinker = null;
+			ZENLARIX.LandXml.VertexLinker newLinker = null;
 			switch(rule)
 			{
 				case ConnectionRules.ByName:
-					newLinker = new SWDC.LandXml.NameVertexLinker(0);
+					newLinker = new ZENLARIX.LandXml.NameVertexLinker(0);
 					break;
 				case ConnectionRules.ByOffset:
-					newLinker = new SWDC.LandXml.OffsetVertexLinker(0);
+					newLinker = new ZENLARIX.LandXml.OffsetVertexLinker(0);
 					break;
 				case ConnectionRules.ByEnds:
-					newLinker = new SWDC.LandXml.EndVertexLinker(0);
+					newLinker = new ZENLARIX.LandXml.EndVertexLinker(0);
 					break;
 				case ConnectionRules.ByProximity:
-					newLinker = new SWDC.LandXml.ProximityVertexLinker(0);
+					newLinker = new ZENLARIX.LandXml.ProximityVertexLinker(0);
 					break;
 				case ConnectionRules.ContinueUnconnected:
-					newLinker = new SWDC.LandXml.ContinueUnconnectedLinker(0);
+					newLinker = new ZENLARIX.LandXml.ContinueUnconnectedLinker(0);
 					break;
 			}
 			if(newLinker != null)
@@ -440,7 +439,7 @@ namespace Editor
 		public void DisableRule(ConnectionRules rule)
 		{
 			Type type = GetRuleType(rule);
-			foreach(SWDC.LandXml.VertexLinker linker
+			foreach(ZENLARIX.LandXml.VertexLinker linker
 				in m_XmlAlignment.CrossSects.Helper.AutoConnectRules)
 			{
 				if(linker.GetType() == type)
@@ -467,7 +466,7 @@ namespace Editor
 		public bool IsEnableRule(ConnectionRules rule)
 		{
 			Type type = GetRuleType(rule);
-			foreach(SWDC.LandXml.VertexLinker linker
+			foreach(ZENLARIX.LandXml.VertexLinker linker
 				in m_XmlAlignment.CrossSects.Helper.AutoConnectRules)
 			{
 				if(linker.GetType() == type)
@@ -686,17 +685,17 @@ namespace Editor
 				return;
 			}
 			bool found = false;
-			SWDC.LandXml.CrChainage chainageNext 
+			ZENLARIX.LandXml.CrChainage chainageNext 
 				= m_XmlAlignment.CrossSects.GetChainageNext(selectedVertex.CrChainage.Chainage);
 			// 未接続次オープンならもう調べる必要ない
 			if(chainageNext != null)
 			{
-				SWDC.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
+				ZENLARIX.LandXml.CrLayer layerNext = chainageNext.GetLayer(selectedVertex.CrLayer.Name);
 				// With no next section or no continue list the vertex counts as not continued, so
 				// Continue is enabled and Break disabled.
 				if(layerNext != null && layerNext.CrConnections.ContinueCollection != null)
 				{
-					foreach(SWDC.LandXml.CrVertexConnection continueConnection
+					foreach(ZENLARIX.LandXml.CrVertexConnection continueConnection
 						in layerNext.CrConnections.ContinueCollection)
 					{
 						// Compared by reference, so only the same vertex object counts as
@@ -746,14 +745,14 @@ namespace Editor
 			{	// 選択されている二頂点が同じ法線上に存在する場合
 				// Interpolated links are looked up before direct links, and a match in either
 				// enables disconnect.
-				int n = SWDC.LandXml.CrConnections.SearchConnection(
+				int n = ZENLARIX.LandXml.CrConnections.SearchConnection(
 					m_VertexSelected.CrVertex,
 					m_VertexSelectedBack.CrVertex,
 					m_VertexSelected.CrLayer.CrConnections.InterpolateCollection
 					);
 				if(n < 0)
 				{
-					n = SWDC.LandXml.CrConnections.SearchConnection(
+					n = ZENLARIX.LandXml.CrConnections.SearchConnection(
 						m_VertexSelected.CrVertex,
 						m_VertexSelectedBack.CrVertex,
 						m_VertexSelected.CrLayer.CrConnections.LinkCollection
@@ -891,11 +890,11 @@ namespace Editor
 			m_VertexSelectedBack = null;
 			UpdateConnectionCtrl();
 
-			SWDC.LandXml.CrChainage cchainage1
+			ZENLARIX.LandXml.CrChainage cchainage1
                 = (m_ChainageIdx < m_XmlAlignment.CrossSects.ChainageCollection.Count)
                     ? m_XmlAlignment.CrossSects.ChainageCollection[m_ChainageIdx]
                     : null;
-			SWDC.LandXml.CrChainage cchainage2 = null;
+			ZENLARIX.LandXml.CrChainage cchainage2 = null;
 			// The second and third panels skip sections that have no data on the checked layers,
 			// so they need not be the next indices.
 			int i = m_ChainageIdx + 1;
@@ -907,7 +906,7 @@ namespace Editor
 					break;
 				}
 			}
-			SWDC.LandXml.CrChainage cchainage3 = null;
+			ZENLARIX.LandXml.CrChainage cchainage3 = null;
 			// Starts one past the second panel's section; when no second was found the index is
 			// already at Count and the third stays null.
 			i ++;
@@ -921,7 +920,7 @@ namespace Editor
 			}
 			
 			// 表示している断面間で共通に使用するWorld座標を決める
-			SWDC.Geometry.RectangleD world = ComputeBoundRect(cchainage1);
+			ZENLARIX.Geometry.RectangleD world = ComputeBoundRect(cchainage1);
 			if(cchainage2 != null)
 				world += ComputeBoundRect(cchainage2);
 			if(cchainage3 != null)
@@ -985,9 +984,9 @@ namespace Editor
 		/// <param name="chainage">CrChainage</param>
 		/// <returns>指定した CrChainage が持つ CrVertex collection を
 		/// 格納できる幅に設定したRectangleD</returns>
-		public static SWDC.Geometry.RectangleD ComputeBoundRect(SWDC.LandXml.CrChainage chainage)
+		public static ZENLARIX.Geometry.RectangleD ComputeBoundRect(ZENLARIX.LandXml.CrChainage chainage)
 		{
-			SWDC.Geometry.RectangleD bound = SWDC.Geometry.RectangleD.Empty;
+			ZENLARIX.Geometry.RectangleD bound = ZENLARIX.Geometry.RectangleD.Empty;
 			if(chainage == null)
 				return bound;
 			double minOffset = Double.MaxValue;
@@ -999,10 +998,10 @@ namespace Editor
 			foreach (int idx in Model.Instance.LayersCtrl.CheckedIndices)
 			{
 			    string layerName = Model.Instance.LayersCtrl.Items[idx].ToString();
-			    SWDC.LandXml.CrLayer layer = chainage.GetLayer(layerName);
+			    ZENLARIX.LandXml.CrLayer layer = chainage.GetLayer(layerName);
 				if(layer != null)
 				{
-					foreach(SWDC.LandXml.CrVertex vertex in layer.CrVertexCollection)
+					foreach(ZENLARIX.LandXml.CrVertex vertex in layer.CrVertexCollection)
 					{
 						if(minOffset > vertex.Offset)
 							minOffset = vertex.Offset;
@@ -1013,7 +1012,7 @@ namespace Editor
 						if(maxHeight < vertex.Height)
 							maxHeight = vertex.Height;
 					}
-					bound += new SWDC.Geometry.RectangleD(
+					bound += new ZENLARIX.Geometry.RectangleD(
 						minOffset,
 						maxOffset,
 						maxHeight,
@@ -1024,7 +1023,7 @@ namespace Editor
 			// With no vertices on the checked layers the width is 2 around offset 0, and the
 			// height uses the extreme doubles as given.
 			if(bound.IsEmpty)
-				bound = new SWDC.Geometry.RectangleD(-1, +1, Double.MinValue, Double.MaxValue);
+				bound = new ZENLARIX.Geometry.RectangleD(-1, +1, Double.MinValue, Double.MaxValue);
 			return bound;
 		}
 		#endregion
