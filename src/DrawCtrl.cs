@@ -162,8 +162,8 @@ namespace Editor
 
 			if (StatusLabel != null)
 			{
-				// The check goes by the runtime type name, so that type shows only the X value.
-				if (this.GetType().FullName == "Editor.DrawXYCtrl")
+				// The plan view shows only the X value.
+				if (this is DrawXYCtrl)
 				{
 					StatusLabel.Text = "( "
 						+ m_Panel.AxisX.Screen2World(e.X).ToString("0.000") + " )";
@@ -401,27 +401,27 @@ namespace Editor
 			if (!m_AxisYFixed)
 				SetScroll(vScrollBar, m_Panel.AxisY, m_ScrollMinY, m_ScrollMaxY);
 
-			Graphics ss = e.Graphics;
+			Graphics g = e.Graphics;
 
-			ss.Clear(BackColor);
+			g.Clear(BackColor);
 
 			//caculate coordinate of axis
 			m_Panel.AxisX.ComputeScale();
 			m_Panel.AxisY.ComputeScale();
 			// Draws a vertical dash-dot line at world X = 0.
 			int offset = (int)m_Panel.AxisX.World2Screen(0);
-            Pen p1 = new Pen(Brushes.BurlyWood);
-            p1.DashStyle = DashStyle.DashDot;
+            Pen pen = new Pen(Brushes.BurlyWood);
+            pen.DashStyle = DashStyle.DashDot;
 			//draw cross line
 			try
 			{
 				// Drawing errors here are swallowed, so a bad scale does not stop the paint.
-				ss.DrawLine(p1, offset, 0, offset, m_Panel.AxisY.MaxPix);
+				g.DrawLine(pen, offset, 0, offset, m_Panel.AxisY.MaxPix);
 			}
 			catch(Exception )
 			{
 			}
-			p1.Dispose();
+			pen.Dispose();
 
 		}
 
